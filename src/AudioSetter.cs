@@ -74,7 +74,7 @@ public class AudioSetter : MonoBehaviour
     /// <summary>
     /// Maps 0–1 to -15..0 dB, so 0.5 becomes -7.5. Exactly 0 becomes -80 so the channel is muted.
     /// </summary>
-    float CalculateLevel(float value)
+    public static float CalculateLevel(float value)
     {
         float level = value * 15;
         level = -15 + level;

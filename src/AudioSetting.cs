@@ -1,0 +1,42 @@
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.Audio;
+
+/// <summary>
+/// One volume slider of the Audio Menu. key is its level's PlayerPrefs key ("Main Music", "Sound
+/// Effects" or "Master Volume"), saved as 0-100 and applied as AudioSetter applies it on start.
+/// </summary>
+public class AudioSetting : MonoBehaviour
+{
+	public string key;
+	public Slider slider;
+
+	public void LoadValue()
+	{
+		slider.value = PlayerPrefs.GetInt(key);
+	}
+
+	/// <summary>
+	/// The slider's OnValueChanged: saves and applies the level the slider shows.
+	/// </summary>
+	public void SaveValue()
+	{
+		int level = Mathf.RoundToInt(slider.value);
+		PlayerPrefs.SetInt(key, level);
+
+		// AudioSetter sets both mixer levels on the "Main Music" mixer.
+		AudioMixer musicMixer = Resources.Load("Prefabs/Audio/Main Music", typeof(AudioMixer)) as AudioMixer;
+		if(key == "Main Music")
+		{
+			musicMixer.SetFloat("musicVol", AudioSetter.CalculateLevel(level / 100f));
+		}
+		if(key == "Sound Effects")
+		{
+			musicMixer.SetFloat("effectVolume", AudioSetter.CalculateLevel(level / 100f));
+		}
+		if(key == "Master Volume")
+		{
+			AudioListener.volume = level / 100f;
+		}
+	}
+}

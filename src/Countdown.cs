@@ -11,16 +11,25 @@ public class Countdown : MonoBehaviour
 	public int seconds = 3;
 
 	Text countdownText;
+	bool counting;
 
 	void Start()
 	{
 		countdownText = GetComponent<Text>();
 		countdownText.text = seconds.ToString();
+	}
 
-		// A conversation on screen means a tutorial will start the count when it closes.
-		if(!GameObject.FindGameObjectWithTag("Conversation") && !IsInvoking("DecrementTime"))
+	void Update()
+	{
+		// A conversation on screen holds the count until it closes; a closing message that carries
+		// this countdown has already started it.
+		if(!counting && !GameObject.FindGameObjectWithTag("Conversation"))
 		{
-			Invoke("DecrementTime", 1F);
+			counting = true;
+			if(!IsInvoking("DecrementTime"))
+			{
+				Invoke("DecrementTime", 1F);
+			}
 		}
 	}
 

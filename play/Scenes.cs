@@ -142,6 +142,8 @@ public static class Scenes
 		Make("RightPos", null, 8, -3, null);
 		Make("Human Spawner", null, 0, -3, null).With<HumanUiSpawner>(h => h.delay = 2);
 		Make("ENDGAME", null, 0, 0, null, typeof(ENDGAME));
+		// The skip hint, hidden until the conversation shows it; E then skips.
+		Label("Skip", canvas, "Press E to skip").enabled = false;
 		MenuHolder(canvas);
 		Services();
 		Fade(canvas);
@@ -218,7 +220,8 @@ public static class Scenes
 		UI("Warning", finale.transform, null, typeof(AudioSource));
 		UI("Depart Button", canvas, "Depart Button", typeof(Button));
 		Transform icons = UI("Ship Icons", canvas).transform;
-		foreach (string key in new[] { "currentHealth", "health", "cargo", "laserShot", "shieldHealth", "bombShot", "planetsAvail", "resources" })
+		// The bay's balance is read under the key DockingBay.UpdateUI saves just before it refreshes the icons.
+		foreach (string key in new[] { "currentHealth", "health", "cargo", "laserShot", "shieldHealth", "bombShot", "planetsAvail", "Docking Bayresources" })
 		{
 			UI(key + " Icon", icons, "Ship Icons", typeof(Text)).With<ShipStatInterface>(s => s.key = key);
 		}

@@ -11,6 +11,14 @@ public class AudioSetting : MonoBehaviour
 	public string key;
 	public Slider slider;
 
+	/// <summary>
+	/// The slider shows the saved level when its menu first opens.
+	/// </summary>
+	void Start()
+	{
+		LoadValue();
+	}
+
 	public void LoadValue()
 	{
 		slider.value = PlayerPrefs.GetInt(key);

@@ -60,12 +60,14 @@ public static class Assets
 		{
 			Prefab(null, Message("Mothership Intro", true, "Welcome aboard.|These are the rooms of the ship.", "|Room")),
 			Prefab(null, Message("Choosing Planet", true, "Pick a planet to visit.")),
-			Prefab(null, Message("First Planet", false, "Beam up the blue and yellow humans.|Red ones shoot back.", "Blue+Yellow|Red")),
+			Prefab(null, Message("First Planet", false, "Humans walk out of the buildings.|Beam up the blue and yellow ones.|Red ones shoot back.", "Building|Blue+Yellow|Red")),
 			Prefab(null, Message("First Defeat", true, "Your ship was destroyed.")),
-			Prefab(null, Message("Mothership Tutorial", true, "Drag a creature into a room.|Well done.", "Resource|", "Resource|")),
-			Prefab(null, Message("First Resource", true, "Rooms level up with experience.")),
+			Prefab(null, Message("Mothership Tutorial", true, "Creatures you bring back level up these rooms.", "Room")),
+			Prefab(null, Message("First Resource", true, "Drag a creature into a room.|Rooms level up with experience.", "Resource|", "Resource|")),
 			Prefab(null, Message("Unlocked Bombs", false, "Right click drops a bomb.")),
 		};
+		// The tag HumanResource looks up to move this one on once a creature is used.
+		Tutorials[5].tag = "Tutorial";
 		BossTutorials = new List<GameObject>
 		{
 			Prefab(null, Message("Boss Tutorial Last Day", false, "Today the boss is here.")),

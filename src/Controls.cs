@@ -186,7 +186,7 @@ public class Controls : MonoBehaviour
         //set up default values if they are not already set
         if (PlayerPrefs.GetString("text") == string.Empty)
         {
-            PlayerPrefs.SetString("text", "default");
+            PlayerPrefs.SetString("text", "Default");
             textSpeed = "default";
         }
     }

@@ -22,6 +22,8 @@ public class MothershipBeam : MonoBehaviour
 			// The mothership greets a returning ship with the daily message, not the death one.
 			PlayerPrefsX.SetBool("died", false);
 			PlayerPrefsX.SetBool("daily", true);
+			// As a death sets the defeat tutorials, a return sets the first-resource one.
+			GameObject.Find("TutorialObject").GetComponent<TutorialController>().firstResource = true;
 
 			GameObject.Find("Fade").GetComponent<Fade>().StartLerping(Color.black);
 			GameObject.FindGameObjectWithTag("Music").GetComponent<MusicController>().currentTrackNumber = 2;

@@ -235,7 +235,8 @@ public class TutorialMessage : MonoBehaviour
 
     private void Update()
     {
-        if (Input.GetMouseButtonDown(0) && !menu.activeSelf)
+        // Clicks while the closed message shrinks away are ignored.
+        if (Input.GetMouseButtonDown(0) && !menu.activeSelf && !hasDestroyed)
         {
             // Re-read on every click, so a changed text option applies mid-conversation.
             GetTextDisplayType();
@@ -315,6 +316,7 @@ public class TutorialMessage : MonoBehaviour
             currentSentence++;
             currentLetter = 0;
             convoBox.text = string.Empty;
+            CheckIfHighlightObject();
             AddNextLetter();
         }
     }
@@ -418,6 +420,7 @@ public class TutorialMessage : MonoBehaviour
 
     private void DestroyTutorial()
     {
+        hasDestroyed = true;
         if (loadLevelWhenFinished)
         {
             GameObject.Find("Canvas").GetComponent<MothershipScript>().LoadLevel(levelToLoadName);

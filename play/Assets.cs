@@ -140,7 +140,8 @@ public static class Assets
 		Transform body = Make("Body", g.transform, 0, 0, null).transform;
 		foreach (string part in new[] { "Head", "Torso", "Legs" })
 		{
-			Make(part, body, 0, 0, null, typeof(FauxGravityBody), typeof(DeathPunch)).Sprite();
+			// Small enough to stay clear of the planet until it falls back on it.
+			Make(part, body, 0, 0, null, typeof(FauxGravityBody), typeof(DeathPunch)).Sprite().Box(0.3f, 0.3f, true);
 			body.Find(part).gameObject.Get<FauxGravityBody>().enabled = false;
 			body.Find(part).gameObject.Get<DeathPunch>().enabled = false;
 		}
@@ -186,7 +187,12 @@ public static class Assets
 			});
 		Make("Electricity", g.transform, 0, 0, null, typeof(AudioSource)).Sprite();
 		GameObject explosions = Make("Explosions", g.transform, 0, 0, null, typeof(AudioSource));
-		for (int i = 0; i < 3; i++) Make("Explosion " + i, explosions.transform, i - 1, 0, null).Sprite().Inactive();
+		// The pieces shown at its death fall and splat on the planet.
+		for (int i = 0; i < 3; i++)
+		{
+			Make("Explosion " + i, explosions.transform, i - 1, 0, null).Sprite().Box(0.5f, 0.5f, true)
+				.With<Rigidbody2D>().With<BossHitFloor>().Inactive();
+		}
 		Make("Shield", g.transform, 0, 0, null).Sprite();
 		Make("Rocket Launcher", g.transform, 0, -1, null, typeof(AudioSource)).Sprite();
 		GameObject face = Make("Boss", g.transform, 0, 0, null).Sprite();

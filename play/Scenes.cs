@@ -396,9 +396,11 @@ public static class Scenes
 			l.flowingAnim = Asset<RuntimeAnimatorController>("Lava Flowing");
 		});
 
-		GameObject middle = Surface("Crusher Middle", p, 150f, 12f, null).Box(0.5f, 0.5f, true);
-		GameObject jawA = Surface("Crusher", p, 140f, 12f, "Undestroyable").Sprite().Box(1, 1, false);
-		GameObject jawB = Surface("Crusher", p, 160f, 12f, "Undestroyable").Sprite().Box(1, 1, false);
+		// The jaws close along the world's y axis, where their bounds are about their size, so they
+		// meet at the thin middle before they turn back.
+		GameObject middle = Surface("Crusher Middle", p, 180f, 12f, null).Box(0.1f, 0.1f, true);
+		GameObject jawA = Surface("Crusher", p, 170f, 12f, "Undestroyable").Sprite().Box(1, 1, false);
+		GameObject jawB = Surface("Crusher", p, 190f, 12f, "Undestroyable").Sprite().Box(1, 1, false);
 		jawA.With<Crusher>(c => { c.middle = middle; c.speed = 2; });
 		jawB.With<Crusher>(c => { c.middle = middle; c.speed = 2; });
 		middle.With<CrusherMiddle>(c => c.smashCols = List(jawA.Get<BoxCollider2D>(), jawB.Get<BoxCollider2D>()));

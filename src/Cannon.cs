@@ -52,8 +52,8 @@ public class Cannon : MonoBehaviour
 	
 	void Update () 
 	{
-		// Firing runs only while canFire is false; a dead cannon sets it false, but CancelInvoke
-		// and the disabled collider stop it shooting.
+		// Firing runs only while canFire is false; a dead cannon sets it true, so that going off
+		// screen cannot cancel its removal and it never aims or shoots again.
 		if(canFire == false)
 		{
 			AttackPlayer();
@@ -128,7 +128,7 @@ public class Cannon : MonoBehaviour
 			GetComponent<Animator>().runtimeAnimatorController = deathAnim;
 			GetComponent<Animator>().Play(0);
 			CancelInvoke();
-			canFire = false;
+			canFire = true;
 
 			// Counts destroyed turrets across sessions in PlayerPrefs.
 			PlayerPrefs.SetInt("turrets", (PlayerPrefs.GetInt("turrets") + 1));

@@ -19,18 +19,6 @@ public class PlayerBomb : MonoBehaviour
 			return;
 		}
 
-		Vector2 target = Camera.main.ScreenToWorldPoint(mousePosition);
-		Vector2 aim = (target - (Vector2)transform.position).normalized;
-		int shots = PlayerPrefs.GetInt("bombShot");
-
-		for(int i = 0; i < shots; i++)
-		{
-			float offset = (i - (shots - 1) / 2F) * spreadAngle;
-			Vector2 dir = Quaternion.Euler(0, 0, offset) * aim;
-			float angle = Mathf.Atan2(dir.y, dir.x) * Mathf.Rad2Deg;
-
-			GameObject shot = Instantiate(bomb, transform.position, Quaternion.Euler(0, 0, angle));
-			shot.GetComponent<Rigidbody2D>().velocity = dir * speed;
-		}
+		PlayerLaser.Fire(transform, bomb, PlayerPrefs.GetInt("bombShot"), spreadAngle, speed, mousePosition);
 	}
 }

@@ -13,21 +13,27 @@ public class PlayerLaser : MonoBehaviour
 
 	public void ShootLaser(Vector3 mousePosition)
 	{
+		Fire(transform, laser, PlayerPrefs.GetInt("laserShot"), spreadAngle, speed, mousePosition);
+		GetComponent<ShipControls>().shootSound.Play();
+	}
+
+	/// <summary>
+	/// Fires shots projectiles from the ship toward the mouse. The fan is centred on the aim, so 3
+	/// shots 5 degrees apart go at -5, 0 and 5 degrees. PlayerBomb fires its bombs the same way.
+	/// </summary>
+	public static void Fire(Transform ship, GameObject projectile, int shots, float spreadAngle, float speed, Vector3 mousePosition)
+	{
 		Vector2 target = Camera.main.ScreenToWorldPoint(mousePosition);
-		Vector2 aim = (target - (Vector2)transform.position).normalized;
-		int shots = PlayerPrefs.GetInt("laserShot");
+		Vector2 aim = (target - (Vector2)ship.position).normalized;
 
 		for(int i = 0; i < shots; i++)
 		{
-			// The fan is centred on the aim, so 3 shots go at -5, 0 and 5 degrees.
 			float offset = (i - (shots - 1) / 2F) * spreadAngle;
 			Vector2 dir = Quaternion.Euler(0, 0, offset) * aim;
 			float angle = Mathf.Atan2(dir.y, dir.x) * Mathf.Rad2Deg;
 
-			GameObject shot = Instantiate(laser, transform.position, Quaternion.Euler(0, 0, angle));
+			GameObject shot = Instantiate(projectile, ship.position, Quaternion.Euler(0, 0, angle));
 			shot.GetComponent<Rigidbody2D>().velocity = dir * speed;
 		}
-
-		GetComponent<ShipControls>().shootSound.Play();
 	}
 }

@@ -272,7 +272,7 @@ namespace UnityEngine
 			{
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if ((f.IsPublic || f.GetCustomAttribute<SerializeField>() != null) && !f.IsNotSerialized) yield return f;
+					if (f.IsPublic || f.GetCustomAttribute<SerializeField>() != null) yield return f;
 				}
 			}
 		}

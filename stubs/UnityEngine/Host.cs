@@ -144,19 +144,20 @@ namespace UnityEngine
 		}
 
 		/// <summary>Every object of the scene, inactive ones too, in the order they were made.</summary>
-		public static List<GameObject> Objects() { return SceneObjects().ToList(); }
+		public static List<GameObject> Objects() { return objects.Where(g => !g.isAsset).ToList(); }
 
 		public static List<Component> Components(GameObject g) { return g.components.Where(c => !c.destroyed).ToList(); }
 
-		internal static IEnumerable<GameObject> SceneObjects()
+		/// <summary>Looks up active scene objects without copying the list, for the Find calls.</summary>
+		internal static IEnumerable<GameObject> Active(Func<GameObject, bool> match)
 		{
-			return objects.Where(g => !g.isAsset && !g.destroyed).ToList();
+			foreach (GameObject g in objects) if (!g.isAsset && match(g) && g.activeInHierarchy) yield return g;
 		}
 
 		static List<MonoBehaviour> LiveBehaviours()
 		{
 			List<MonoBehaviour> list = new List<MonoBehaviour>();
-			foreach (GameObject g in SceneObjects())
+			foreach (GameObject g in Objects())
 			{
 				if (!g.activeInHierarchy) continue;
 				foreach (Component c in g.components.ToArray())
@@ -408,7 +409,7 @@ namespace UnityEngine
 			if (pendingScene == null) return;
 			string name = pendingScene;
 			pendingScene = null;
-			foreach (GameObject g in SceneObjects())
+			foreach (GameObject g in Objects())
 			{
 				if (g.transform.m_Parent == null && !g.keepOnLoad) DestroyNow(g);
 			}
@@ -427,7 +428,7 @@ namespace UnityEngine
 				foreach (Component c in g.components.ToArray()) if (c is MonoBehaviour) Wake((MonoBehaviour)c);
 			}
 			if (SceneLoaded != null) SceneLoaded(name);
-			foreach (GameObject g in SceneObjects().Where(o => o.keepOnLoad || o.transform.root.gameObject.keepOnLoad))
+			foreach (GameObject g in Objects().Where(o => o.transform.root.gameObject.keepOnLoad))
 			{
 				if (g.activeInHierarchy) Send(g, "OnLevelWasLoaded", 0, true);
 			}
@@ -439,7 +440,7 @@ namespace UnityEngine
 
 		static void CheckVisibility()
 		{
-			foreach (GameObject g in SceneObjects())
+			foreach (GameObject g in Objects())
 			{
 				foreach (Component c in g.components.ToArray())
 				{

@@ -3,6 +3,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 
 namespace UnityEngine
@@ -133,23 +134,19 @@ namespace UnityEngine
 
 		public static GameObject Find(string name)
 		{
-			foreach (GameObject g in Host.SceneObjects()) if (g.name == name && g.activeInHierarchy) return g;
-			return null;
+			return Host.Active(g => g.name == name).FirstOrDefault();
 		}
 
 		public static GameObject FindGameObjectWithTag(string tag)
 		{
-			foreach (GameObject g in Host.SceneObjects()) if (g.tag == tag && g.activeInHierarchy) return g;
-			return null;
+			return Host.Active(g => g.tag == tag).FirstOrDefault();
 		}
 
 		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
 
 		public static GameObject[] FindGameObjectsWithTag(string tag)
 		{
-			List<GameObject> found = new List<GameObject>();
-			foreach (GameObject g in Host.SceneObjects()) if (g.tag == tag && g.activeInHierarchy) found.Add(g);
-			return found.ToArray();
+			return Host.Active(g => g.tag == tag).ToArray();
 		}
 	}
 

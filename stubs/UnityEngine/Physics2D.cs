@@ -88,7 +88,7 @@ namespace UnityEngine
 
 		internal static void Step(float dt)
 		{
-			List<GameObject> live = Host.SceneObjects().Where(g => g.activeInHierarchy).ToList();
+			List<GameObject> live = Host.Active(g => true).ToList();
 			foreach (GameObject g in live)
 			{
 				Rigidbody2D body = g.GetComponent<Rigidbody2D>();

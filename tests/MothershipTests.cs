@@ -9,15 +9,6 @@ using Xunit;
 /// </summary>
 public class MothershipTests : GameTest
 {
-	/// <summary>From the start: the main menu, then the saved values a trip leaves, then the scene.</summary>
-	static void Arrive(string scene, params object[] prefs)
-	{
-		Start("Main Menu");
-		for (int i = 0; i < prefs.Length; i += 2) PlayerPrefs.SetInt((string)prefs[i], (int)prefs[i + 1]);
-		Host.LoadScene(scene);
-		Run("wait 0.5");
-	}
-
 	static GameObject Creature(string type)
 	{
 		return Host.Objects().First(g => g.name == type + " Creature(Clone)" && g.tag == "Resource");
@@ -34,13 +25,6 @@ public class MothershipTests : GameTest
 			"mouse " + x + " " + y, "send Dragged FollowMouse", "frames 2", "up Mouse0", "frames 2");
 		creature.name = "Dropped";
 		return creature;
-	}
-
-	static bool Achieved(int id)
-	{
-		bool done;
-		Steamworks.SteamUserStats.GetAchievement("ACH_" + id, out done);
-		return done;
 	}
 
 	static string Text(string name) { return Get<Text>(name).text; }

@@ -47,8 +47,6 @@ public class PlanetTests : GameTest
 
 	static GameObject[] Tagged(string tag) { return GameObject.FindGameObjectsWithTag(tag); }
 
-	static int Count(string tag) { return Tagged(tag).Length; }
-
 	static int Pref(string key) { return PlayerPrefs.GetInt(key); }
 
 	static GameObject[] All(string name) { return Host.Objects().Where(g => g.name == name).ToArray(); }
@@ -61,7 +59,6 @@ public class PlanetTests : GameTest
 
 	static bool Falling(GameObject human) { return human.GetComponent<HumanMovement>().isFalling; }
 
-	static bool Achieved(int id) { bool done; Steamworks.SteamUserStats.GetAchievement("ACH_" + id, out done); return done; }
 
 	[Fact]
 	public void CountdownGivesControlAndTheShipFlies()

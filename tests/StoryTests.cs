@@ -12,31 +12,12 @@ public class StoryTests : GameTest
 
 	static string Said() { return Shown().GetComponent<TutorialMessage>().convoBox.text; }
 
-	static int Count(string tag) { return GameObject.FindGameObjectsWithTag(tag).Length; }
-
 	/// <summary>Clicks (a moment apart) until no message is left or the scene changes.</summary>
 	static void ClickThrough()
 	{
 		string scene = Application.loadedLevelName;
 		for (int i = 0; i < 12 && Shown() && Application.loadedLevelName == scene; i++) Run("tap Mouse0", "wait 0.3");
 		Run("wait 2");
-	}
-
-	static bool Achieved(int id)
-	{
-		bool done;
-		Steamworks.SteamUserStats.GetAchievement("ACH_" + id, out done);
-		return done;
-	}
-
-	/// <summary>The main menu, the saved values a game leaves, then the scene (the tutorial controller is kept).</summary>
-	static void Arrive(string scene, params object[] prefs)
-	{
-		Start("Main Menu");
-		Run("wait 0.1");
-		for (int i = 0; i < prefs.Length; i += 2) PlayerPrefs.SetInt((string)prefs[i], (int)prefs[i + 1]);
-		Host.LoadScene(scene);
-		Run("wait 0.5");
 	}
 
 	[Fact]

@@ -105,14 +105,14 @@ namespace UnityEngine
 			}
 
 			Dictionary<KeyValuePair<Collider2D, Collider2D>, bool> now = new Dictionary<KeyValuePair<Collider2D, Collider2D>, bool>();
+			List<Rigidbody2D> bodies = colliders.Select(c => c.attachedRigidbody).ToList();
 			for (int i = 0; i < colliders.Count; i++)
 			{
 				for (int j = i + 1; j < colliders.Count; j++)
 				{
 					Collider2D a = colliders[i], b = colliders[j];
 					if (a.gameObject == b.gameObject) continue;
-					Rigidbody2D ra = a.attachedRigidbody;
-					if (ra != null && ra == b.attachedRigidbody) continue;
+					if (bodies[i] != null && bodies[i] == bodies[j]) continue;
 					if (Overlap(a, b)) now[new KeyValuePair<Collider2D, Collider2D>(a, b)] = a.isTrigger || b.isTrigger;
 				}
 			}

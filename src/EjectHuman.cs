@@ -35,8 +35,11 @@ public class EjectHuman : MonoBehaviour
 
 		GameObject human = Instantiate(prefab, player.transform.position, Quaternion.identity);
 		human.transform.parent = GameObject.FindGameObjectWithTag("Planet").transform;
-		human.AddComponent<Rigidbody2D>();
-		// Landing while falling kills the human, as for a human dropped from the beam.
+		// FauxGravityBody pulls it toward the planet from wherever the ship is, not along the world's -y.
+		human.AddComponent<Rigidbody2D>().gravityScale = 0;
+		human.AddComponent<FauxGravityBody>();
+		// Landing while falling kills the human, as for a human dropped from the beam, and a falling
+		// human is not lifted again.
 		human.GetComponent<HumanMovement>().isFalling = true;
 
 		Destroy(gameObject, removeDelay);

@@ -319,7 +319,7 @@ public class HumanMovement : MonoBehaviour
 		}
 
 		if (other.tag.Equals ("Beam")) {
-			if (other.GetComponent<BeamControls> ().IsBeamActive () == true && !isBeingAbducted) {
+			if (other.GetComponent<BeamControls> ().IsBeamActive () == true && !isBeingAbducted && !isFalling) {
 				// The boss cannot be beamed up.
 				if (isBoss) {
 					return;

@@ -207,13 +207,18 @@ public class PlanetTests : GameTest
 		Lift("Yellow");
 		Lift("Blue");
 		Assert.Equal(new[] { "Yellow", "Blue" }, Cargo());
-		Run("tap Space");
-		Put(0, 14);
+		// The beam is still on: the human dropped into it is not lifted again.
 		Run("tap LeftShift", "frames 1");
 		Assert.Equal(1, Ship.currentCapacity);
 		Assert.True(Find("Blue Icon(Clone)").GetComponent<RotateScript>().enabled);
 		Assert.Single(Tagged("Blue"), Falling);
-		Run("wait 0.5", "tap LeftShift", "frames 1");
+		Run("wait 0.5");
+		Assert.Equal(new[] { "Yellow" }, Cargo());
+		Assert.Equal(new[] { 1, 1 }, new[] { Ship.currentCapacity, Pref("blue") });
+		// From the side of the planet the human falls toward it, not down past it.
+		Run("tap Space");
+		Put(-14, 0);
+		Run("tap LeftShift", "frames 1");
 		Assert.Equal(0, Ship.currentCapacity);
 		Assert.Single(Tagged("Yellow"), Falling);
 		Run("wait 0.5", "tap LeftShift", "wait 3");

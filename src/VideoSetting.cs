@@ -109,9 +109,9 @@ public class VideoSetting : MonoBehaviour
     {
         if(isTextSetting)
         {
-            // Stores "default" in lower case, while the first-launch seed uses "Default"; the
-            // match in GetSavedStates is case-sensitive.
-            PlayerPrefs.SetString("text","default");
+            // Stores "Default" as the first-launch seed does; the match in GetSavedStates is
+            // case-sensitive.
+            PlayerPrefs.SetString("text","Default");
             textSpeedDropdown.value = 0;
         }
     }

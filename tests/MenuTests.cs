@@ -261,16 +261,15 @@ public class MenuTests : GameTest
 		Ok("set \"Text Speed\" Dropdown.value 1", "send \"Text Speed\" SaveElement");
 		Assert.Equal("Instant", PlayerPrefs.GetString("text"));
 		Assert.True(Get<Controls>("Controls").anythingChanged);
-		Ok("send \"Text Speed\" ResetValue");
-		Assert.Equal("default", PlayerPrefs.GetString("text"));
-		Assert.Equal(0, Get<Dropdown>("Text Speed").value);
-		Ok("set \"Text Speed\" Dropdown.value 1", "send \"Text Speed\" SaveElement", "send \"Menu Holder\" LoadIntro false", "wait 1.2");
+		Ok("send \"Menu Holder\" LoadIntro false", "wait 1.2");
 		Assert.Equal("Our planet is dying.", Get<TutorialMessage>("Conversation").convoBox.text);
 
 		Restart("Main Menu");
 		Ok("wait 0.1", "send \"Menu Holder\" Options", "send \"Menu Holder\" LoadVideoOptions", "wait 0.1");
 		Assert.Equal(1, Get<Dropdown>("Text Speed").value);
-		Ok("set \"Text Speed\" Dropdown.value 0", "send \"Text Speed\" SaveElement", "send \"Menu Holder\" LoadIntro false", "wait 1.2");
+		Ok("send \"Text Speed\" ResetValue");
+		Assert.Equal(0, Get<Dropdown>("Text Speed").value);
+		Ok("send \"Menu Holder\" LoadIntro false", "wait 1.2");
 		string typed = Get<TutorialMessage>("Conversation").convoBox.text;
 		Assert.True(typed.Length > 0 && typed.Length < 10, "Default types letter by letter: " + typed);
 		NoErrors();

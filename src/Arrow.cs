@@ -2,8 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// A tutorial arrow (tagged "Arrow"). tag is the tag of what it points at, so DestroyArrows can
-/// tell which arrows to keep; parent is a UI arrow's target, target a world arrow's. A world arrow
-/// stays where it started relative to its target and goes when the target does.
+/// tell which arrows to keep; parent is a UI arrow's target, target a world arrow's. The arrow
+/// stays where it started relative to what it points at and goes when that does.
 /// </summary>
 public class Arrow : MonoBehaviour
 {
@@ -11,30 +11,38 @@ public class Arrow : MonoBehaviour
 	public GameObject parent;
 	public GameObject target;
 
-	bool followsTarget;
+	GameObject followed;
+	bool follows;
 	Vector3 offset;
 
 	void Start()
 	{
+		followed = target ? target : parent;
 		// Remembered here because a destroyed target later reads as null, like one never set.
-		followsTarget = target;
-		if(followsTarget)
+		follows = followed;
+		if(target)
 		{
 			offset = transform.position - target.transform.position;
+		}
+		else if(parent)
+		{
+			// A UI arrow's message is still growing from zero scale here, so its place is the one
+			// TutorialMessage gives it: one arrow-height above the object.
+			offset = new Vector3(0, GetComponent<RectTransform>().sizeDelta.y, 0);
 		}
 	}
 
 	void Update()
 	{
-		if(!followsTarget)
+		if(!follows)
 		{
 			return;
 		}
-		if(!target)
+		if(!followed)
 		{
 			Destroy(gameObject);
 			return;
 		}
-		transform.position = target.transform.position + offset;
+		transform.position = followed.transform.position + offset;
 	}
 }

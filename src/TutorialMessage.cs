@@ -310,7 +310,8 @@ public class TutorialMessage : MonoBehaviour
     public void ProgressTutorial(string currentStoppingPoint)
     {
         // Advances only when the caller's stopping point matches the current sentence's stop tag.
-        if (stopIfObjectExists[currentSentence] == currentStoppingPoint)
+        // A closed message ignores it, as it ignores clicks.
+        if (!hasDestroyed && stopIfObjectExists[currentSentence] == currentStoppingPoint)
         {
             canProgressText = true;
             currentSentence++;

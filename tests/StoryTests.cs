@@ -90,15 +90,19 @@ public class StoryTests : GameTest
 	{
 		Arrive("Planet1", "firstResource", 1, "health", 20, "currentHealth", 20);
 		Run("wait 4", "tap Space");
-		for (int i = 0; i < 40 && Get<ShipStats>("Player Ship").currentCapacity == 0; i++) Run("wait 0.1");
+		for (int i = 0; i < 80 && Get<ShipStats>("Player Ship").currentCapacity < 2; i++) Run("wait 0.1");
 		Run("tap E", "wait 5.2");
 		Find("Player Ship").transform.position = Find("Mothership Beam").transform.position;
 		Run("wait 3");
 		Assert.Equal("Mothership", Application.loadedLevelName);
 		Assert.Equal("Drag a creature into a room.", Said());
 		int creatures = Count("Resource");
-		Assert.True(creatures > 0);
+		Assert.True(creatures > 1);
 		Assert.Equal(creatures, Count("Arrow"));
+		// An arrow keeps its place over its walking creature.
+		Arrow arrow = GameObject.FindGameObjectWithTag("Arrow").GetComponent<Arrow>();
+		Run("wait 1");
+		Assert.Equal(arrow.parent.transform.position + new Vector3(0, 50, 0), arrow.transform.position);
 		Run("tap Mouse0", "wait 0.5", "send \"First Resource(Clone)\" ProgressTutorial Room", "wait 0.5");
 		Assert.Equal("Drag a creature into a room.", Said());
 
@@ -108,8 +112,15 @@ public class StoryTests : GameTest
 			"mouse 300 800", "send Dragged FollowMouse", "frames 2", "up Mouse0", "wait 2");
 		Assert.Equal("Rooms level up with experience.", Said());
 		Assert.Equal(0, Count("Arrow"));
-		ClickThrough();
+		// The click on a second creature closes the message, which ignores the creature's use.
+		GameObject second = GameObject.FindGameObjectWithTag("Resource");
+		second.name = "Second";
+		int xp = second.GetComponent<HumanResource>().xpVal;
+		Run("mouse 700 300", "down Mouse0", "send Second FollowMouse", "frames 1",
+			"mouse 750 800", "send Second FollowMouse", "wait 0.3", "up Mouse0", "wait 2");
 		Assert.Null(Shown());
+		Assert.Equal(xp, PlayerPrefs.GetInt("Healthxp"));
+		Assert.False(second);
 		Assert.False(PlayerPrefsX.GetBool("firstResource"));
 		NoErrors();
 	}

@@ -90,6 +90,12 @@ public class MothershipTests : GameTest
 		Assert.Equal(1, Creatures());
 		Run("wait 2");
 		Assert.False(creature);
+		// Hovering a room shows its information, hovering between the rooms none.
+		GameObject info = Find("Health").transform.GetChild(0).gameObject;
+		Run("mouse 525 800", "frames 2");
+		Assert.False(info.activeSelf);
+		Run("mouse 750 800", "frames 2");
+		Assert.True(info.activeSelf);
 		NoErrors();
 	}
 

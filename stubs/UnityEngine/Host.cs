@@ -132,6 +132,7 @@ namespace UnityEngine
 				RunStarts();
 			}
 			Time.deltaTime = (float)dt;
+			SendMouseOver();
 			CallAll("Update");
 			RunInvokes();
 			RunCoroutines(false);
@@ -437,6 +438,18 @@ namespace UnityEngine
 		internal static void RequestScene(string name) { pendingScene = name; }
 
 		// ---------------------------------------------------------------- visibility
+
+		// The scenes that use OnMouseOver (the Mothership's rooms) lay their colliders out in the
+		// mouse's screen pixels.
+		static void SendMouseOver()
+		{
+			Bounds mouse = new Bounds(Input.mousePosition, Vector3.zero);
+			foreach (GameObject g in Active(g => g.components.Any(c => c is Collider2D && ((Collider2D)c).enabled && !c.destroyed
+				&& ((Collider2D)c).bounds.Intersects(mouse))).ToList())
+			{
+				Send(g, "OnMouseOver", null, false);
+			}
+		}
 
 		static void CheckVisibility()
 		{

@@ -314,6 +314,12 @@ public class PlanetTests : GameTest
 		Quiet();
 		Run("wait 3");
 		Assert.NotEqual(stand, red.transform.position);
+		// One that comes into view in the step in which the ship leaves does not go on shooting.
+		red.transform.position = new Vector3(0, 37.5f, 0);
+		Put(0, -40);
+		Run("wait 3");
+		Assert.False(red.GetComponent<HumanMovement>().IsInvoking("ShootBullet"));
+		Assert.Equal(4, Ship.health);
 		NoErrors();
 	}
 

@@ -24,8 +24,11 @@ namespace UnityEngine
 
 		public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
 
+		/// <summary>What the last visibility pass found, as Unity reports the last render.</summary>
+		public bool isVisible { get { return Host.visibleRenderers.Contains(this); } }
+
 		/// <summary>True while the renderer lies inside the main camera's view.</summary>
-		public bool isVisible
+		internal bool InView
 		{
 			get
 			{

@@ -19,7 +19,7 @@ namespace UnityEngine
 		static readonly List<KeyValuePair<Object, double>> pendingDestroys = new List<KeyValuePair<Object, double>>();
 		static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
 		internal static readonly Dictionary<string, Object> resources = new Dictionary<string, Object>();
-		static readonly HashSet<Renderer> visibleRenderers = new HashSet<Renderer>();
+		internal static readonly HashSet<Renderer> visibleRenderers = new HashSet<Renderer>();
 		static string pendingScene;
 		static bool building;
 		static long invokeOrder;
@@ -459,7 +459,7 @@ namespace UnityEngine
 				{
 					Renderer r = c as Renderer;
 					if (r == null) continue;
-					bool visible = r.isVisible;
+					bool visible = r.InView;
 					if (visible) visibleRenderers.Add(r);
 					else if (visibleRenderers.Remove(r)) Send(g, "OnBecameInvisible", null, false);
 				}

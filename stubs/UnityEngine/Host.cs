@@ -356,6 +356,17 @@ namespace UnityEngine
 			}
 		}
 
+		// The scenes that use OnMouseOver (the Mothership's rooms) lay their colliders out in the
+		// mouse's screen pixels.
+		static void SendMouseOver()
+		{
+			Bounds mouse = new Bounds(Input.mousePosition, Vector3.zero);
+			foreach (GameObject g in Active(g => Physics2D.Colliders(g).Any(c => c.bounds.Intersects(mouse))).ToList())
+			{
+				Send(g, "OnMouseOver", null, false);
+			}
+		}
+
 		// ---------------------------------------------------------------- destruction and scenes
 
 		internal static void Destroy(Object obj, float delay)
@@ -438,18 +449,6 @@ namespace UnityEngine
 		internal static void RequestScene(string name) { pendingScene = name; }
 
 		// ---------------------------------------------------------------- visibility
-
-		// The scenes that use OnMouseOver (the Mothership's rooms) lay their colliders out in the
-		// mouse's screen pixels.
-		static void SendMouseOver()
-		{
-			Bounds mouse = new Bounds(Input.mousePosition, Vector3.zero);
-			foreach (GameObject g in Active(g => g.components.Any(c => c is Collider2D && ((Collider2D)c).enabled && !c.destroyed
-				&& ((Collider2D)c).bounds.Intersects(mouse))).ToList())
-			{
-				Send(g, "OnMouseOver", null, false);
-			}
-		}
 
 		static void CheckVisibility()
 		{

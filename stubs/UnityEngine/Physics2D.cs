@@ -98,11 +98,7 @@ namespace UnityEngine
 				g.transform.position += (Vector3)(body.velocity * dt);
 			}
 
-			List<Collider2D> colliders = new List<Collider2D>();
-			foreach (GameObject g in live)
-			{
-				foreach (Component c in g.components) if (c is Collider2D && ((Collider2D)c).enabled && !c.destroyed) colliders.Add((Collider2D)c);
-			}
+			List<Collider2D> colliders = live.SelectMany(Colliders).ToList();
 
 			Dictionary<KeyValuePair<Collider2D, Collider2D>, bool> now = new Dictionary<KeyValuePair<Collider2D, Collider2D>, bool>();
 			List<Rigidbody2D> bodies = colliders.Select(c => c.attachedRigidbody).ToList();
@@ -132,6 +128,12 @@ namespace UnityEngine
 			}
 			contacts.Clear();
 			foreach (KeyValuePair<KeyValuePair<Collider2D, Collider2D>, bool> pair in now) contacts[pair.Key] = pair.Value;
+		}
+
+		/// <summary>An object's enabled colliders: the ones that touch, and that OnMouseOver tests.</summary>
+		internal static IEnumerable<Collider2D> Colliders(GameObject g)
+		{
+			return g.components.OfType<Collider2D>().Where(c => c.enabled && !c.destroyed);
 		}
 
 		static void SendBoth(KeyValuePair<Collider2D, Collider2D> pair, string message)

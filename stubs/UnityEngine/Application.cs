@@ -1,6 +1,6 @@
 // Stand-in for Unity's application services: Time, Input, PlayerPrefs (kept in memory, loaded
 // from and saved to the file the host names), Resources (what the host registered), scene
-// loading, Screen, Cursor and Debug. Only the members the game calls.
+// loading, Screen and Cursor. Only the members the game calls.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -166,11 +166,6 @@ namespace UnityEngine
 	public static class Cursor
 	{
 		public static void SetCursor(Texture2D texture, Vector2 hotspot, CursorMode cursorMode) { Host.CursorTexture = texture; }
-	}
-
-	public static class Debug
-	{
-		public static void Log(object message) { Console.WriteLine(message); }
 	}
 }
 

@@ -56,8 +56,6 @@ namespace UnityEngine
 			foreach (GameObject g in objects.Skip(before)) g.isAsset = true;
 		}
 
-		public static bool HasScene(string name) { return scenes.ContainsKey(name); }
-
 		/// <summary>Loads PlayerPrefs from the file, which PlayerPrefs.Save then writes.</summary>
 		public static void UsePrefsFile(string path) { PlayerPrefs.Load(path); }
 

@@ -35,9 +35,8 @@ namespace UnityEngine
 				Camera cam = Camera.main;
 				if (!enabled || destroyed || !gameObject.activeInHierarchy || cam == null) return false;
 				Bounds b = bounds;
-				Vector3 local = cam.transform.rotation.Inverse() * (b.center - cam.transform.position);
-				float halfHeight = cam.orthographicSize, halfWidth = halfHeight * Screen.width / Screen.height;
-				return Mathf.Abs(local.x) <= halfWidth + b.extents.x && Mathf.Abs(local.y) <= halfHeight + b.extents.y;
+				Vector3 local = cam.Local(b.center);
+				return Mathf.Abs(local.x) <= cam.HalfWidth + b.extents.x && Mathf.Abs(local.y) <= cam.orthographicSize + b.extents.y;
 			}
 		}
 	}
@@ -77,11 +76,14 @@ namespace UnityEngine
 			}
 		}
 
-		float HalfWidth { get { return orthographicSize * Screen.width / Screen.height; } }
+		internal float HalfWidth { get { return orthographicSize * Screen.width / Screen.height; } }
+
+		/// <summary>A world point in the camera's own axes, from its centre.</summary>
+		internal Vector3 Local(Vector3 position) { return transform.rotation.Inverse() * (position - transform.position); }
 
 		public Vector3 WorldToScreenPoint(Vector3 position)
 		{
-			Vector3 local = transform.rotation.Inverse() * (position - transform.position);
+			Vector3 local = Local(position);
 			return new Vector3((local.x / HalfWidth + 1) / 2 * Screen.width, (local.y / orthographicSize + 1) / 2 * Screen.height, local.z);
 		}
 

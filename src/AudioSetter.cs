@@ -25,7 +25,7 @@ public class AudioSetter : MonoBehaviour
     public void SetDefaultValues(GameObject sliderHolder)
     {
         musicMixer.SetFloat("musicVol", CalculateLevel(0.5f));
-        musicMixer.SetFloat("effectVolume", CalculateLevel(0.5f));
+        soundEffectsMixer.SetFloat("effectVolume", CalculateLevel(0.5f));
         AudioListener.volume = 0.5f;
         SaveStartVolume();
 
@@ -48,7 +48,7 @@ public class AudioSetter : MonoBehaviour
         if (!PlayerPrefs.HasKey("firstTimePlaying"))
         {
             musicMixer.SetFloat("musicVol", CalculateLevel(0.5f));
-            musicMixer.SetFloat("effectVolume", CalculateLevel(0.5f));
+            soundEffectsMixer.SetFloat("effectVolume", CalculateLevel(0.5f));
             AudioListener.volume = 0.5f;
             SaveStartVolume();
             PlayerPrefsX.SetBool("firstTimePlaying", false);
@@ -58,7 +58,7 @@ public class AudioSetter : MonoBehaviour
             // Levels are stored as ints from 0 to 100 and scaled to 0–1 before conversion.
             musicMixer.SetFloat("musicVol", CalculateLevel(PlayerPrefs.GetInt("Main Music") / 100f));
 
-            musicMixer.
+            soundEffectsMixer.
                 SetFloat("effectVolume", CalculateLevel(PlayerPrefs.GetInt("Sound Effects") / 100f));
             AudioListener.volume = PlayerPrefs.GetInt("Master Volume") / 100f;
         }

@@ -32,15 +32,15 @@ public class AudioSetting : MonoBehaviour
 		int level = Mathf.RoundToInt(slider.value);
 		PlayerPrefs.SetInt(key, level);
 
-		// AudioSetter sets both mixer levels on the "Main Music" mixer.
 		AudioMixer musicMixer = Resources.Load("Prefabs/Audio/Main Music", typeof(AudioMixer)) as AudioMixer;
+		AudioMixer soundEffectsMixer = Resources.Load("Prefabs/Audio/Sound Effects", typeof(AudioMixer)) as AudioMixer;
 		if(key == "Main Music")
 		{
 			musicMixer.SetFloat("musicVol", AudioSetter.CalculateLevel(level / 100f));
 		}
 		if(key == "Sound Effects")
 		{
-			musicMixer.SetFloat("effectVolume", AudioSetter.CalculateLevel(level / 100f));
+			soundEffectsMixer.SetFloat("effectVolume", AudioSetter.CalculateLevel(level / 100f));
 		}
 		if(key == "Master Volume")
 		{

@@ -9,10 +9,10 @@ public class MenuTests : GameTest
 {
 	static string Clip() { return Find("Music").GetComponent<AudioSource>().clip.name; }
 
-	static float Mixer(string name)
+	static float Mixer(string mixer, string name)
 	{
 		float value;
-		((AudioMixer)Resources.Load("Prefabs/Audio/Main Music", typeof(AudioMixer))).GetFloat(name, out value);
+		((AudioMixer)Resources.Load("Prefabs/Audio/" + mixer, typeof(AudioMixer))).GetFloat(name, out value);
 		return value;
 	}
 
@@ -192,8 +192,8 @@ public class MenuTests : GameTest
 		Start("Main Menu");
 		Ok("wait 0.1");
 		Assert.Equal(new[] { 50, 50, 50 }, new[] { "Main Music", "Sound Effects", "Master Volume" }.Select(k => PlayerPrefs.GetInt(k)));
-		Assert.Equal(-7.5f, Mixer("musicVol"), 3);
-		Assert.Equal(-7.5f, Mixer("effectVolume"), 3);
+		Assert.Equal(-7.5f, Mixer("Main Music", "musicVol"), 3);
+		Assert.Equal(-7.5f, Mixer("Sound Effects", "effectVolume"), 3);
 		Assert.Equal(0.5f, AudioListener.volume, 3);
 		Ok("send \"Menu Holder\" Options", "send \"Menu Holder\" LoadAudio", "wait 0.1",
 			"set \"Main Music Slider\" Slider.value 80", "send \"Main Music Slider\" SaveValue",
@@ -203,14 +203,14 @@ public class MenuTests : GameTest
 
 		Restart("Main Menu");
 		Ok("wait 0.1");
-		Assert.Equal(-3f, Mixer("musicVol"), 3);
-		Assert.Equal(-80f, Mixer("effectVolume"), 3);
+		Assert.Equal(-3f, Mixer("Main Music", "musicVol"), 3);
+		Assert.Equal(-80f, Mixer("Sound Effects", "effectVolume"), 3);
 		Assert.Equal(0.3f, AudioListener.volume, 3);
 		Ok("send \"Menu Holder\" Options", "send \"Menu Holder\" LoadAudio", "wait 0.1");
 		Assert.Equal(80f, Get<Slider>("Main Music Slider").value);
 		Ok("send AudioSetter SetDefaultValues @\"Audio Menu\"");
 		Assert.All(new[] { "Main Music Slider", "Sound Effects Slider", "Master Volume Slider" }, s => Assert.Equal(50f, Get<Slider>(s).value));
-		Assert.Equal(-7.5f, Mixer("effectVolume"), 3);
+		Assert.Equal(-7.5f, Mixer("Sound Effects", "effectVolume"), 3);
 		NoErrors();
 	}
 

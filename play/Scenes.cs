@@ -362,6 +362,7 @@ public static class Scenes
 		return cannon.With<Cannon>(c =>
 		{
 			c.health = 3;
+			c.canFire = true;
 			c.cannonJoint = joint;
 			c.projectile = Assets.Projectile;
 			c.isGenerator = generator;

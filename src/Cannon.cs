@@ -52,9 +52,9 @@ public class Cannon : MonoBehaviour
 	
 	void Update () 
 	{
-		// Firing runs only while canFire is false; a dead cannon sets it true, so that going off
+		// Firing runs only while canFire is true; a dead cannon sets it false, so that going off
 		// screen cannot cancel its removal and it never aims or shoots again.
-		if(canFire == false)
+		if(canFire == true)
 		{
 			AttackPlayer();
 		}
@@ -128,7 +128,7 @@ public class Cannon : MonoBehaviour
 			GetComponent<Animator>().runtimeAnimatorController = deathAnim;
 			GetComponent<Animator>().Play(0);
 			CancelInvoke();
-			canFire = true;
+			canFire = false;
 
 			// Counts destroyed turrets across sessions in PlayerPrefs.
 			PlayerPrefs.SetInt("turrets", (PlayerPrefs.GetInt("turrets") + 1));

@@ -108,6 +108,8 @@ public class PlanetTests : GameTest
 		Assert.Equal(0, cannon.health);
 		Assert.Equal("Cannon Death", Anim(cannon));
 		Assert.Equal(1, Pref("turrets"));
+		// Out of view during its death it is still removed.
+		Quiet();
 		Run("wait 1");
 		Assert.False(cannon);
 		GameObject red = Walker("Red");

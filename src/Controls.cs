@@ -107,7 +107,10 @@ public class Controls : MonoBehaviour
     public void HideMenu()
     {
         controlMenu.SetActive(false);
-        audioMenu.SetActive(false);
+        if (audioMenu)
+        {
+            audioMenu.SetActive(false);
+        }
     }
 
     void GetButtonTexts()

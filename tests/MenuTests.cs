@@ -246,6 +246,9 @@ public class MenuTests : GameTest
 		Ok("send \"Menu Holder\" LoadControls", "send Controls SetKey @\"left Key\"", "tap D", "send Controls ResetControls");
 		Assert.Equal("W,S,A,D,left click,right click,LeftShift,Space,E", Keys());
 		Assert.Equal(KeyCode.A, Get<RebindableData>("Rebindable Manager").GetCurrentKeys()[2].input);
+		// The changed menu asks first; HideMenu then closes it.
+		Ok("send Controls HideControlsMenu @\"Controls Menu\"", "send Controls HideMenu");
+		Assert.False(Find("Controls Menu"));
 		NoErrors();
 	}
 

@@ -42,7 +42,8 @@ public class HumanStats : MonoBehaviour
 	}
 
 	void EffectHealthBar(){
-		if (!isBoss) {
+		// SetupBoss leaves the image unset when the canvas has no boss health holder.
+		if (!isBoss || !bossHealthImage) {
 			return;
 		}
 		// Fill goes from its current value to the health fraction; for example, 10 of 40 left

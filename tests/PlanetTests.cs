@@ -454,5 +454,18 @@ public class PlanetTests : GameTest
 		}
 		Assert.InRange(Get<Image>("Boss Health Bar").fillAmount, 0.2f, 0.3f);
 		NoErrors();
+
+		// Without a health bar on the canvas the boss still dies of its last hit.
+		Trip("Planet3", true, "currentHealth", 90);
+		UnityEngine.Object.Destroy(Named("Boss Health Holder"));
+		boss = ReleaseBoss();
+		boss.health = boss.prevHealth = 1;
+		Quiet();
+		Run("wait 2.1");
+		Over(boss.gameObject, 12);
+		Aim(boss.gameObject);
+		Run("tap Mouse0", "wait 0.3");
+		Assert.True(boss.GetComponent<HumanMovement>().isFleeing);
+		NoErrors();
 	}
 }

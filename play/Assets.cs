@@ -95,14 +95,14 @@ public static class Assets
 
 	/// <summary>
 	/// A message box: sentences split on "|", with the tags to point at and the tags to stop at for
-	/// each sentence in the same way.
+	/// each sentence in the same way. A blank message, whose one line is picked at Start, has none.
 	/// </summary>
 	public static GameObject Message(string name, bool uiTutorial, string sentences = null, string highlight = null, string stops = null)
 	{
 		GameObject g = UI(name, null, "Conversation", typeof(TutorialMessage), typeof(AudioSource));
 		UI("Portrait", g.transform, null, typeof(Image));
 		Text box = Label("Text", g.transform);
-		int count = sentences == null ? 1 : sentences.Split('|').Length;
+		int count = sentences == null ? 0 : sentences.Split('|').Length;
 		return g.With<TutorialMessage>(m =>
 		{
 			m.convoBox = box;

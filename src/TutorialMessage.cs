@@ -299,7 +299,8 @@ public class TutorialMessage : MonoBehaviour
 
     public void CheckIfStopTutorial()
     {
-        if (stopIfObjectExists[currentSentence] != string.Empty &&
+        // A message without stop tags, such as one whose line is picked at Start, never stops.
+        if (currentSentence < stopIfObjectExists.Count && stopIfObjectExists[currentSentence] != string.Empty &&
             GameObject.FindGameObjectWithTag(stopIfObjectExists[currentSentence]))
         {
             canProgressText = false;
@@ -366,7 +367,7 @@ public class TutorialMessage : MonoBehaviour
         GameObject arrowObj;
         if (currentSentence != textSentences.Count)
         {
-            if (gameObjectToHighlight[currentSentence] != string.Empty)
+            if (currentSentence < gameObjectToHighlight.Count && gameObjectToHighlight[currentSentence] != string.Empty)
             {
                 List<GameObject> objects = new List<GameObject>();
                 List<string> tags = new List<string>();

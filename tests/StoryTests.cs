@@ -159,6 +159,7 @@ public class StoryTests : GameTest
 			"send \"Player Ship\" TakeDamage 10", "wait 0.5", "send \"Player Ship\" TakeDamage 10", "wait 3");
 		string death = Said();
 		ClickThrough();
+		Assert.Null(Shown());
 
 		foreach (int blue in new[] { 0, 2 })
 		{

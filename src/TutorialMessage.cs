@@ -265,6 +265,7 @@ public class TutorialMessage : MonoBehaviour
         if (currentSentence == textSentences.Count && !isNotInteractableMessage)
         {
             DestroyTutorial();
+            return;
         }
         if (currentSentence != textSentences.Count)
         {
@@ -318,7 +319,14 @@ public class TutorialMessage : MonoBehaviour
             currentSentence++;
             currentLetter = 0;
             convoBox.text = string.Empty;
+            // As after a click, the message closes once the last sentence has passed.
+            if (currentSentence == textSentences.Count)
+            {
+                DestroyTutorial();
+            }
             CheckIfHighlightObject();
+            // A sentence still typing stops, so only the next one types.
+            CancelInvoke("AddNextLetter");
             AddNextLetter();
         }
     }

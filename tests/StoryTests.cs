@@ -70,6 +70,14 @@ public class StoryTests : GameTest
 		Run("tap Mouse0", "tap Mouse0", "tap Mouse0", "tap Mouse0", "wait 2");
 		Assert.Equal("Mothership", Application.loadedLevelName);
 		NoErrors();
+
+		// A last sentence that waits for its stop closes the message when the stop comes.
+		Start("Main Menu");
+		Run("wait 0.1", "send \"Menu Holder\" LoadIntro false", "wait 1.2", "tap Mouse0", "tap Mouse0", "wait 0.1");
+		Shown().GetComponent<TutorialMessage>().stopIfObjectExists[1] = "Humans";
+		Run("send Conversation ProgressTutorial Humans", "wait 2");
+		Assert.Equal("Mothership", Application.loadedLevelName);
+		NoErrors();
 	}
 
 	[Fact]

@@ -98,8 +98,8 @@ public class VideoSetting : MonoBehaviour
             PlayerPrefs.SetString("text",textSpeedDropdown.options[textSpeedDropdown.value].text);
         }
 
-        // Reads textSpeedDropdown even when isTextSetting is false, where it was never assigned.
-        print(textSpeedDropdown.options[textSpeedDropdown.value].text);
+        Dropdown dropdown = GetComponent<Dropdown>();
+        print(dropdown.options[dropdown.value].text);
         // Needs an object named "Controls" carrying a Controls component in the scene.
         GameObject.Find("Controls").GetComponent<Controls>().anythingChanged = true;
     }

@@ -264,6 +264,7 @@ public class MenuTests : GameTest
 		Ok("set \"Text Speed\" Dropdown.value 1", "send \"Text Speed\" SaveElement");
 		Assert.Equal("Instant", PlayerPrefs.GetString("text"));
 		Assert.True(Get<Controls>("Controls").anythingChanged);
+		Ok("send Resolution SaveElement");
 		Ok("send \"Menu Holder\" LoadIntro false", "wait 1.2");
 		Assert.Equal("Our planet is dying.", Get<TutorialMessage>("Conversation").convoBox.text);
 

@@ -110,11 +110,13 @@ public class Bullet : MonoBehaviour {
 			if (transform.GetChild (0)) {
 				transform.GetChild (0).GetComponent<ParticleSystem> ().Stop ();
 				transform.GetChild (0).gameObject.AddComponent<DestroyAfterTime> ().timer = 5;
-				// After the first detach GetChild(0) refers to the next child, if any, so the
-				// later lines act on that one.
+				// After the first detach GetChild(0) refers to the next child, so the later lines
+				// act on that one when there is one.
 				transform.GetChild (0).parent = null;
-				transform.GetChild (0).gameObject.SetActive (true);
-				transform.GetChild (0).parent = null;
+				if (transform.childCount > 0) {
+					transform.GetChild (0).gameObject.SetActive (true);
+					transform.GetChild (0).parent = null;
+				}
 			}
 		}
 	}

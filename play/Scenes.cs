@@ -271,8 +271,9 @@ public static class Scenes
 			h.humans = Assets.Humans;
 		});
 
-		Transform canvas = Canvas(false, "UI Canvas");
+		// The ship before its canvas: Unity sets no order between their Starts.
 		GameObject ship = Ship(p);
+		Transform canvas = Canvas(false, "UI Canvas");
 		Make("Main Camera", null, 0, 14, "MainCamera", typeof(Animator)).With<Camera>(c => c.orthographicSize = 8).With<CameraMovement>();
 		Make("World Canvas", null, 0, 0, null);
 		GameObject beamHolder = Make("Ship Beam Holder", null, 6, 14, "MothershipBeam");

@@ -28,10 +28,11 @@ public class ShipUI : MonoBehaviour
 
     public RectTransform shieldHolder;
 
-    void Start ()
+    void Awake ()
     {
         // Needs an object tagged "Player" that carries ShipStats, and every other method here
-        // relies on this lookup having run.
+        // relies on this lookup having run: in Awake, it has run before ShipStats' Start builds
+        // the chunks.
         shipInfo = GameObject.FindGameObjectWithTag("Player").GetComponent<ShipStats>();
     }
 

@@ -234,7 +234,7 @@ public class HumanMovement : MonoBehaviour
 			if (goingLeft) {
 				goingLeft = false;
 				foreach (Transform trans in transform) {
-					trans.localRotation = new Quaternion (0, 0, 0, 0);
+					trans.localRotation = new Quaternion (0, 0, 0, 1);
 				}
 			} else {
 				goingLeft = true;
@@ -487,7 +487,7 @@ public class HumanMovement : MonoBehaviour
 	void SetRight(){
 		goingLeft = false;
 		foreach (Transform trans in transform) {
-			trans.localRotation = new Quaternion (0, 0, 0, 0);
+			trans.localRotation = new Quaternion (0, 0, 0, 1);
 		}
 		Transform thing = transform.GetChild (0).Find ("Arm Holder (1)");
 		thing.GetChild (0).GetComponent<SpriteRenderer> ().flipX = true;

@@ -118,7 +118,7 @@ public class HumanResource : MonoBehaviour
 	}
 
 	private void RotateLimbs(float yRot){
-		transform.GetChild (0).GetChild (0).transform.rotation = new Quaternion (0, yRot,0,0);
+		transform.GetChild (0).GetChild (0).transform.rotation = Quaternion.Euler (0, yRot, 0);
 	}
 
 	void FixedUpdate(){

@@ -16,14 +16,14 @@ public class CrusherMiddle : MonoBehaviour
     }
 
     /// <summary>
-    /// While the overlap lasts, both crushers get ChangeForce on every physics step. smashCols
+    /// While it overlaps both crushers, both get ChangeForce on every physics step. smashCols
     /// needs two entries, each with a Crusher component.
     /// </summary>
     void FixedUpdate()
     {
         if (col.bounds.Intersects(smashCols[0].bounds))
         {
-            if (col.bounds.Intersects(smashCols[0].bounds))
+            if (col.bounds.Intersects(smashCols[1].bounds))
             {
                 smashCols[0].GetComponent<Crusher>().ChangeForce();
                 smashCols[1].GetComponent<Crusher>().ChangeForce();

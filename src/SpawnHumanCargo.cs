@@ -64,8 +64,8 @@ public class SpawnHumanCargo : MonoBehaviour
 		int numBlue = PlayerPrefs.GetInt("BlueHumans");
 		int numYellow = PlayerPrefs.GetInt("YellowHumans");
 		GetExperienceAmount (numYellow, numBlue);
-		// Unlocks when yellow count exactly matches cargo capacity.
-		if (numYellow == PlayerPrefs.GetInt ("cargo")) {
+		// Unlocks when yellow creatures exactly fill the cargo capacity.
+		if (numYellow > 0 && numYellow == PlayerPrefs.GetInt ("cargo")) {
 			GameObject.FindGameObjectWithTag ("Achievements").GetComponent<SteamScript> ().UnlockAchi (12);
 		}
 		if (numBlue > 0 || numYellow > 0) {

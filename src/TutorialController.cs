@@ -197,13 +197,13 @@ public class TutorialController : MonoBehaviour {
 	}
 
 	void LoadTutorials(){
-		bool mothershipIntro = PlayerPrefsX.GetBool ("mothershipIntro");
-		bool choosingPlanet = PlayerPrefsX.GetBool ("choosingPlanet");
-		bool firstPlanet = PlayerPrefsX.GetBool ("firstPlanet");
-		bool mothershipTutorial = PlayerPrefsX.GetBool ("mothershipTutorial");
-		bool firstDefeat = PlayerPrefsX.GetBool ("firstDefeat");
-		bool firstResource = PlayerPrefsX.GetBool ("firstResource");
-		bool unlockedBombs = PlayerPrefsX.GetBool ("unlockedBombs");
+		mothershipIntro = PlayerPrefsX.GetBool ("mothershipIntro");
+		choosingPlanet = PlayerPrefsX.GetBool ("choosingPlanet");
+		firstPlanet = PlayerPrefsX.GetBool ("firstPlanet");
+		mothershipTutorial = PlayerPrefsX.GetBool ("mothershipTutorial");
+		firstDefeat = PlayerPrefsX.GetBool ("firstDefeat");
+		firstResource = PlayerPrefsX.GetBool ("firstResource");
+		unlockedBombs = PlayerPrefsX.GetBool ("unlockedBombs");
 	}
 
 	

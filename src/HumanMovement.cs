@@ -312,6 +312,7 @@ public class HumanMovement : MonoBehaviour
 			LookAtPlanet ();
 			// Removes the falling body so landed walkers move only by RotateAround.
 			Destroy (GetComponent<Rigidbody2D> ());
+			CancelInvoke ("ChangeDirection");
 			Invoke ("ChangeDirection", 2);
 			if (isFalling) {
 				CreateDeath ();

@@ -223,8 +223,9 @@ public class BossShip : MonoBehaviour
 		// toward 0.4.
 		StartCoroutine(FadeOut(bossHealthImage.fillAmount, (float)health / (float)fullHealth, 0.2f));
 
-		// Shakes only when no iTween is already on the bar, so rapid hits do not stack shakes.
-		if(!bossHealthImage.GetComponent<iTween>())
+		// Shakes only when no iTween is already on the bar's holder, so rapid hits do not stack
+		// shakes.
+		if(!bossHealthImage.transform.parent.GetComponent<iTween>())
 		{
 			iTween.ShakePosition(bossHealthImage.transform.parent.gameObject, 
 			                     new Vector3(0.1f,0.1f,0), 0.1f);
@@ -273,7 +274,7 @@ public class BossShip : MonoBehaviour
 		// difficulty.
 		SetStage();
 		
-		if(health <= 0)
+		if(health <= 0 && !bossDefeated)
 		{
 			bossHealthImage.transform.parent.gameObject.SetActive(false);
 		    GameObject.FindGameObjectWithTag("Player").GetComponent<ShipControls>().CreateBossMessage(4);

@@ -49,7 +49,7 @@ public class HumanStats : MonoBehaviour
 		// Fill goes from its current value to the health fraction; for example, 10 of 40 left
 		// gives 0.25.
 		StartCoroutine (FadeOut (bossHealthImage.fillAmount, (float)health / (float)fullHealth, 0.2f));
-		if (!bossHealthImage.GetComponent<iTween> ()) {
+		if (!bossHealthImage.transform.parent.GetComponent<iTween> ()) {
 			iTween.ShakePosition (bossHealthImage.transform.parent.gameObject, new Vector3 (0.1f, 0.1f, 0f), 0.1f);
 			iTween.ShakeScale (bossHealthImage.transform.parent.gameObject, new Vector3 (0.05f, 0.05f, 0f), 0.1f);
 		}

@@ -387,18 +387,24 @@ public class PlanetTests : GameTest
 		return GameObject.FindGameObjectWithTag("Boss").GetComponent<HumanStats>();
 	}
 
+	/// <summary>Gives the boss that much health and shoots it once from above.</summary>
+	static void ShootBoss(HumanStats boss, int health)
+	{
+		boss.health = boss.prevHealth = health;
+		Quiet();
+		Run("wait 2.1");
+		Over(boss.gameObject, 12);
+		Aim(boss.gameObject);
+		Run("tap Mouse0", "wait 0.3");
+	}
+
 	[Fact]
 	public void TheBossLeavesItsBunkerThenFightsInItsShipUntilVictory()
 	{
 		Trip("Planet3", true, "currentHealth", 90);
 		HumanStats boss = ReleaseBoss();
 		Assert.Contains("I have arrived", Said());
-		boss.health = boss.prevHealth = 1;
-		Quiet();
-		Run("wait 2.1");
-		Over(boss.gameObject, 12);
-		Aim(boss.gameObject);
-		Run("tap Mouse0", "wait 0.3");
+		ShootBoss(boss, 1);
 		Assert.True(boss.GetComponent<HumanMovement>().isFleeing);
 		Assert.False(Find("Boss Health Holder"));
 		// At a building it flees to another and raises the turrets.
@@ -442,13 +448,8 @@ public class PlanetTests : GameTest
 		HumanStats boss = ReleaseBoss();
 		foreach (int health in new[] { 17, 16, 11, 6 })
 		{
-			boss.health = boss.prevHealth = health;
 			boss.GetComponent<HumanMovement>().isFleeing = false;
-			Quiet();
-			Run("wait 2.1");
-			Over(boss.gameObject, 12);
-			Aim(boss.gameObject);
-			Run("tap Mouse0", "wait 0.3");
+			ShootBoss(boss, health);
 			Assert.Equal(health - 1, boss.health);
 			Assert.Equal(health != 17, boss.GetComponent<HumanMovement>().isFleeing);
 		}
@@ -459,12 +460,7 @@ public class PlanetTests : GameTest
 		Trip("Planet3", true, "currentHealth", 90);
 		UnityEngine.Object.Destroy(Named("Boss Health Holder"));
 		boss = ReleaseBoss();
-		boss.health = boss.prevHealth = 1;
-		Quiet();
-		Run("wait 2.1");
-		Over(boss.gameObject, 12);
-		Aim(boss.gameObject);
-		Run("tap Mouse0", "wait 0.3");
+		ShootBoss(boss, 1);
 		Assert.True(boss.GetComponent<HumanMovement>().isFleeing);
 		NoErrors();
 	}

@@ -131,9 +131,10 @@ public class PlanetTests : GameTest
 	public void LasersFireEveryFifthOfASecondNotWhileInvincibleAndHitWhatTheyReach()
 	{
 		Trip("Planet1", true, "laserShot", 3);
-		// An enemy bullet in the way stops the laser.
+		// An enemy bullet in the way stops the laser, and goes though its trail is its only child.
 		Quiet();
 		GameObject bullet = UnityEngine.Object.Instantiate(Assets.Projectile, new Vector3(0, 43, 0), Quaternion.identity);
+		UnityEngine.Object.Destroy(bullet.transform.Find("Burst").gameObject);
 		Run("frames 2", "mouse 960 1080", "tap Mouse0", "wait 0.3");
 		Assert.False(bullet);
 		Assert.True(Count("Laser") < 3);

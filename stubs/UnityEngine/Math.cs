@@ -125,7 +125,9 @@ namespace UnityEngine
 		internal static Quaternion Normalized(Quaternion q)
 		{
 			float m = (float)Math.Sqrt(q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w);
-			if (m < 1e-6f) return identity;
+			// The engine reports a zero quaternion as invalid when it converts it; here it reads as
+			// identity after the report.
+			if (m < 1e-6f) { Host.Log(new ArgumentException("Quaternion To Matrix conversion failed because input Quaternion is invalid")); return identity; }
 			return new Quaternion(q.x / m, q.y / m, q.z / m, q.w / m);
 		}
 

@@ -32,14 +32,14 @@ public class AudioSetting : MonoBehaviour
 		int level = Mathf.RoundToInt(slider.value);
 		PlayerPrefs.SetInt(key, level);
 
-		AudioMixer musicMixer = Resources.Load("Prefabs/Audio/Main Music", typeof(AudioMixer)) as AudioMixer;
-		AudioMixer soundEffectsMixer = Resources.Load("Prefabs/Audio/Sound Effects", typeof(AudioMixer)) as AudioMixer;
 		if(key == "Main Music")
 		{
+			AudioMixer musicMixer = Resources.Load("Prefabs/Audio/Main Music", typeof(AudioMixer)) as AudioMixer;
 			musicMixer.SetFloat("musicVol", AudioSetter.CalculateLevel(level / 100f));
 		}
 		if(key == "Sound Effects")
 		{
+			AudioMixer soundEffectsMixer = Resources.Load("Prefabs/Audio/Sound Effects", typeof(AudioMixer)) as AudioMixer;
 			soundEffectsMixer.SetFloat("effectVolume", AudioSetter.CalculateLevel(level / 100f));
 		}
 		if(key == "Master Volume")

@@ -131,7 +131,7 @@ public class PlanetTests : GameTest
 	public void LasersFireEveryFifthOfASecondNotWhileInvincibleAndHitWhatTheyReach()
 	{
 		Trip("Planet1", true, "laserShot", 3);
-		// An enemy bullet in the way stops the laser, and goes though its trail is its only child.
+		// An enemy bullet in the way stops the laser, and is gone even when its trail is its only child.
 		Quiet();
 		GameObject bullet = UnityEngine.Object.Instantiate(Assets.Projectile, new Vector3(0, 43, 0), Quaternion.identity);
 		UnityEngine.Object.Destroy(bullet.transform.Find("Burst").gameObject);
